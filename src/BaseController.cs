@@ -19,7 +19,7 @@ namespace NationalInstruments.SystemLink.ServiceBase
         /// HttpContext.Items is read under this key. If the value was stored under any other key,
         /// AuthResult is null.
         /// </summary>
-        private const string AuthResultKey = "AuthResult";
+        internal const string AuthResultKey = "AuthResult";
 
         /// <summary>
         /// AuthResult for the current request.  May be null if EnableAuth is false in HostConfig.

@@ -16,9 +16,6 @@ namespace NationalInstruments.SystemLink.ServiceBase.Infrastructure
     {
         private const string ApiKeyHeader = "X-NI-API-Key";
 
-        /// <summary>HttpContext.Items holds the request's AuthResult under this key, which BaseController reads.</summary>
-        private const string AuthResultKey = "AuthResult";
-
         private readonly SignInService _signInService;
 
         /// <summary>
@@ -48,7 +45,7 @@ namespace NationalInstruments.SystemLink.ServiceBase.Infrastructure
                 return Task.FromResult(AuthenticateResult.Fail("Unknown API key."));
             }
 
-            Context.Items[AuthResultKey] = authResult;
+            Context.Items[BaseController.AuthResultKey] = authResult;
             var identity = new ClaimsIdentity(new[] { new Claim(ClaimTypes.NameIdentifier, authResult.UserId) }, Scheme.Name);
             return Task.FromResult(AuthenticateResult.Success(new AuthenticationTicket(new ClaimsPrincipal(identity), Scheme.Name)));
         }

@@ -11,9 +11,6 @@ namespace NationalInstruments.SystemLink.ServiceBase.Throttling
     /// </summary>
     public class ThrottlingMiddleware
     {
-        /// <summary>HttpContext.Items holds the request's AuthResult under this key.</summary>
-        private const string AuthResultKey = "AuthResult";
-
         private readonly RequestDelegate _next;
         private readonly IThrottleStrategy _strategy;
         private readonly IThrottleStore _store;
@@ -44,7 +41,7 @@ namespace NationalInstruments.SystemLink.ServiceBase.Throttling
         /// <returns>The task returned by the WebService.</returns>
         public async Task Invoke(HttpContext context)
         {
-            var authResult = context.Items.TryGetValue(AuthResultKey, out var value) ? (AuthResult)value : null;
+            var authResult = context.Items.TryGetValue(BaseController.AuthResultKey, out var value) ? (AuthResult)value : null;
             var key = _strategy.GetKey(context.Request, authResult);
             if (key != null && _store.CheckRate(key, _interval, _rateLimit).IsOverLimit)
             {
