@@ -41,7 +41,7 @@ namespace NationalInstruments.SystemLink.ServiceBase
             var args = new List<string>();
             var innerErrors = new List<HttpError>();
 
-            // The helpers consume nested arrays and objects, so the EndObject that stops this loop
+            // The helpers and Skip consume nested arrays and objects, so the EndObject that stops this loop
             // belongs to this error.
             while (reader.Read() && reader.TokenType != JsonTokenType.EndObject)
             {
@@ -75,6 +75,9 @@ namespace NationalInstruments.SystemLink.ServiceBase
                         case InnerErrorsPropertyName:
                             innerErrors = ReadHttpErrorInnerErrors(ref reader);
                             break;
+                        default:
+                            reader.Skip();
+                            break;
                     }
                 }
             }
@@ -99,6 +102,10 @@ namespace NationalInstruments.SystemLink.ServiceBase
                     args.Add(reader.GetString());
                 }
             }
+            else
+            {
+                reader.Skip();
+            }
             return args;
         }
 
@@ -113,6 +120,10 @@ namespace NationalInstruments.SystemLink.ServiceBase
                     // ReadHttpError steps past.
                     innerErrors.Add(ReadHttpError(ref reader));
                 }
+            }
+            else
+            {
+                reader.Skip();
             }
             return innerErrors;
         }

@@ -61,6 +61,16 @@ namespace ServiceBase.Tests
         }
 
         [Fact]
+        public void UnknownObjectAndArrayValuesAreSkipped()
+        {
+            var json = "{\"name\":\"Tests.Outer\",\"extra\":{\"name\":\"Tests.Other\",\"list\":[1]},\"code\":1,\"more\":[{}],\"message\":\"Outer.\",\"args\":{\"a\":\"b\"},\"resourceId\":\"7\"}";
+
+            var read = JsonSerializer.Deserialize<HttpError>(json, _options);
+
+            Assert.Equal(new HttpError("Tests.Outer", 1, "Outer.", null, null, "7", null), read);
+        }
+
+        [Fact]
         public void ErrorWithoutNameIsNotRead()
         {
             Assert.Throws<JsonException>(() => JsonSerializer.Deserialize<HttpError>("{\"code\":1,\"message\":\"m\"}", _options));

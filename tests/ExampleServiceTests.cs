@@ -124,6 +124,7 @@ namespace ServiceBase.Tests
 
             Assert.Equal("http://app.test", getResponse.Headers.GetValues("Access-Control-Allow-Origin").Single());
             Assert.Contains("X-NI-API-Key", getResponse.Headers.GetValues("Access-Control-Allow-Headers").Single());
+            Assert.False(getResponse.Headers.Contains("Access-Control-Allow-Credentials"));
             Assert.Equal(HttpStatusCode.OK, optionsResponse.StatusCode);
             Assert.False(optionsResponse.Headers.Contains("Access-Control-Allow-Origin"));
         }

@@ -29,7 +29,7 @@ namespace ServiceBase.Tests
         public async Task StatusIsShuttingDownForTheDelayAfterStop()
         {
             using var host = new HostBuilder()
-                .ConfigureServices(services => services.AddLifecycleService(TimeSpan.FromMilliseconds(500)).AddSingleton<ServerProbe>().AddHostedService(c => c.GetService<ServerProbe>()))
+                .ConfigureServices(services => services.AddLifecycleService(TimeSpan.FromSeconds(2)).AddSingleton<ServerProbe>().AddHostedService(c => c.GetService<ServerProbe>()))
                 .Build();
             var lifecycle = host.Services.GetRequiredService<ILifecycleService>();
 

@@ -198,17 +198,18 @@ namespace NationalInstruments.SystemLink.ServiceBase.ErrorHandling
         /// <summary>Builds the HttpError object.</summary>
         /// <returns>The HTTP Error object.</returns>
         /// <remarks>
-        /// Pay attention to this method; if  Args is set, the args are used to format the message. But Args becomes empty, because once
-        /// we build the message you don't need the args any more.
+        /// Pay attention to this method; if  Args is set, the args are used to format the message. The builder keeps the unformatted
+        /// message, so building again gives the same message.
         /// </remarks>
         public HttpError Build()
         {
+            var message = _message;
             if (_args.Any())
             {
-                _message = string.Format(_message, _args.ToArray());
+                message = string.Format(_message, _args.ToArray());
             }
 
-            return new HttpError(_name, _code, _message, _args, _resourceType, _resourceId, _innerErrors);
+            return new HttpError(_name, _code, message, _args, _resourceType, _resourceId, _innerErrors);
         }
     }
 }

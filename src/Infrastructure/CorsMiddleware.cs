@@ -35,7 +35,6 @@ namespace NationalInstruments.SystemLink.ServiceBase.Infrastructure
             {
                 var incomingOrigin = origin.First();
                 context.Response.Headers["Access-Control-Allow-Origin"] = incomingOrigin;
-                context.Response.Headers["Access-Control-Allow-Credentials"] = "true";
                 context.Response.Headers["Access-Control-Allow-Headers"] = "Authorization, Content-Type, Accept, Origin, User-Agent, DNT, Cache-Control, X-Mx-ReqToken, Keep-Alive, X-Requested-With, If-Modified-Since, X-CSRF-Token, X-NI-API-Key, X-Request-Id";
                 context.Response.Headers["Access-Control-Allow-Methods"] = "GET, PUT, POST, DELETE, HEAD, OPTIONS";
             }
