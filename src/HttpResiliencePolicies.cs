@@ -50,7 +50,7 @@ namespace NationalInstruments.SystemLink.ServiceBase
                 .OrResult<HttpResponseMessage>(r => httpStatusCodesWorthRetrying.Contains((int)r.StatusCode))
                 .FallbackAsync(
                     fallbackValue: new HttpResponseMessage(),
-                    onFallbackAsync: (exception, context) =>
+                    onFallbackAsync: (outcome, context) =>
                     {
                         // +1 because the first attempt is not a retry.
                         var message = $"Failed to invoke Uri {requestUri} after {retryCount + 1} attempts.";
@@ -69,11 +69,11 @@ namespace NationalInstruments.SystemLink.ServiceBase
               .Or<TimeoutException>()
               .OrResult<HttpResponseMessage>(r => httpStatusCodesWorthRetrying.Contains((int)r.StatusCode))
               .WaitAndRetryAsync(sleepDurations,
-              onRetry: (exception, timeSpan, currentRetryCount, context) =>
+              onRetry: (outcome, timeSpan, currentRetryCount, context) =>
               {
                   // The retry number is 1-based and matches the attempt that just failed, e.g. the
                   // first retry of 5 logs "attempt 1 of 6".
-                  logger.LogInfo($"Request attempt {currentRetryCount} of {retryCount + 1} for Uri {requestUri}. {GetLogMessage(exception)}");
+                  logger.LogInfo($"Request attempt {currentRetryCount} of {retryCount + 1} for Uri {requestUri}. {GetLogMessage(outcome)}");
               });
 
             // Fallback must be outermost. If the two were swapped, the first failure would hit the
@@ -121,15 +121,15 @@ namespace NationalInstruments.SystemLink.ServiceBase
         /// Each outcome holds either an exception or a response, never both. A retryable status
         /// code arrives as Result with Exception null.
         /// </summary>
-        private static string GetLogMessage(DelegateResult<HttpResponseMessage> exception)
+        private static string GetLogMessage(DelegateResult<HttpResponseMessage> outcome)
         {
-            if (exception.Exception == null)
+            if (outcome.Exception == null)
             {
-                return $"Status code: {exception.Result.StatusCode}";
+                return $"Status code: {outcome.Result.StatusCode}";
             }
             else
             {
-                return $"Exception: {exception.Exception.Message}";
+                return $"Exception: {outcome.Exception.Message}";
             }
         }
     }
