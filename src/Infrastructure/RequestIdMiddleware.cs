@@ -22,7 +22,7 @@ namespace NationalInstruments.SystemLink.ServiceBase.Infrastructure
         /// do not change it.
         /// </remarks>
         private const string RequestIdKey = "requestId";
-        private const string _header = "X-REQUEST-ID";
+        private const string RequestIdHeader = "X-REQUEST-ID";
 
         private readonly Microsoft.AspNetCore.Http.RequestDelegate _next;
         private readonly Logging.ILogger _logger;
@@ -47,7 +47,7 @@ namespace NationalInstruments.SystemLink.ServiceBase.Infrastructure
         public async Task Invoke(HttpContext context)
         {
             var requestId = Guid.NewGuid().ToString();
-            if (context.Request.Headers.TryGetValue(_header, out var headerValue) &&
+            if (context.Request.Headers.TryGetValue(RequestIdHeader, out var headerValue) &&
                 headerValue.Any())
             {
                 requestId = headerValue.First();
