@@ -138,11 +138,10 @@ namespace NationalInstruments.SystemLink.ServiceBase.Infrastructure
             var expandedErrorMessage = string.Join("\n", context.ModelState.Values.Select(v => string.Join("\n", v.Errors.Select(err => err.ErrorMessage))));
             logger.LogDebug("Errors found while validating Model: " + expandedErrorMessage);
             var errorResponse = ErrorResponse.CreateBaseResponse(WebServicesErrorCodes.MalformedJsonRequestBody);
-            var httpErrorBadRequestResult = new BadRequestObjectResult(errorResponse)
+            return new BadRequestObjectResult(errorResponse)
             {
                 ContentTypes = { "application/json" },
             };
-            return httpErrorBadRequestResult;
         }
     }
 }
