@@ -122,7 +122,7 @@ namespace NationalInstruments.SystemLink.ServiceBase.ErrorHandling
         /// <param name="name">The name of the error within its category.</param>
         /// <param name="message">The message for this error.</param>
         /// <param name="statusCode">The HTTP Status Code value for this error code.</param>
-        /// /// <param name="numericCode">The numeric HTTP Status Code value for this error code.</param>
+        /// <param name="numericCode">The numeric HTTP Status Code value for this error code.</param>
         public static ErrorCode Register(string category, string name, string message, HttpStatusCode statusCode, int numericCode)
         {
             var errorCode = new ErrorCode(category, name, message, statusCode, numericCode);

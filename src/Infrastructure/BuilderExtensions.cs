@@ -98,7 +98,7 @@ namespace NationalInstruments.SystemLink.ServiceBase.Infrastructure
         }
 
         /// <summary>
-        /// Configures invalid ModelState responses to use json for its response rather than great application platform.
+        /// Configures invalid ModelState responses to use json for its response rather than ProblemDetails.
         /// Ex.  invalid model state returns application/problem+json by default.
         /// </summary>
         /// <param name="builder">The Builder object to configure.</param>
